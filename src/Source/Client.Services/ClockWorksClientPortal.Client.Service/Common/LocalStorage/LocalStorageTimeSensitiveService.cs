@@ -32,7 +32,7 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Common.LocalStorage
         {
             var item = await _localStorageService.GetItemAsync<LocalStorageItem<T>>(key);
 
-            string v = item?.Item == null ? "NULL" : "<set>";
+            string v = item == null || item.Item == null ? "NULL" : "<set>";
             Console.WriteLine($"tenant storage cache key={key};value={v}");
 
             if (item == null || (item.AbsoluteExpiryUtcDateTime != null && item.AbsoluteExpiryUtcDateTime < DateTime.UtcNow))

@@ -19,7 +19,7 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Customer.Veterans
 
         public async Task<bool> ContactUsAsync(VetContactUsRequestModel req)
         {
-            var url = $"user/va/VetContactRequestFromUser/signup";
+            var url = $"user/va/VetContactRequestFromUser/contactus";
             var ret = await _httpClient.PostJsonExtAsync<VetContactUsResultModel>(url, req);
             if (ret?.IsSuccess ?? false)
             {
@@ -41,7 +41,7 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Customer.Veterans
 
         public async Task<bool> SignupForAlertsAsync(VetSignupForAlertsRequestModel req)
         {
-            var url = $"user/va/VetContactRequestFromUser/contactus";
+            var url = $"user/va/VetContactRequestFromUser/signup";
             var ret = await _httpClient.PostJsonExtAsync<VetContactUsResultModel>(url, req);
             if (ret?.IsSuccess ?? false)
             {

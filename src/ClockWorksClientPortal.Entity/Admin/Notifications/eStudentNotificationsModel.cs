@@ -1,0 +1,9 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Admin.Notifications
+{
+    public enum eStudentNotificationsModel
+    {
+        EmailVerification,
+        ForgotPassword,
+        MfaCode
+    }
+}

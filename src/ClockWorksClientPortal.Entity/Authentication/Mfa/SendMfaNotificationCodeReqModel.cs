@@ -1,0 +1,7 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Authentication.Mfa
+{
+    public class SendMfaNotificationCodeReqModel
+    {
+        public eMfaNotificationMethodModel NotificationMethod { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Authentication.Mfa
+{
+    public class VerifyMfaCodeReqModel
+    {
+        public string VerificationCode { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Authentication.Mfa
+{
+    public enum eMfaNotificationMethodModel
+    {
+        Email,
+        Sms
+    }
+}

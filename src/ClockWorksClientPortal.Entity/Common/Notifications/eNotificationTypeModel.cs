@@ -1,0 +1,8 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Common.Notifications
+{
+    public enum eNotificationTypeModel
+    {
+        Email,
+        Sms
+    }
+}

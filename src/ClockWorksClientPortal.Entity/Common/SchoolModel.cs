@@ -1,0 +1,7 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Common
+{
+    public class SchoolModel
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.Customer.Veterans
+{
+    public class VetSignupForAlertsRequestModel
+    {
+        public string Email { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MitaLix.ClockWorksClientPortal.Entity.UserAccount
+{
+    public class ForgotUserPasswordInitiateResultModel
+    {
+        public bool IsSuccess { get; set; }
+    }
+}
