@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using MitaLix.ClockWorksClientPortal.Client.Service.Adapters;
 using MitaLix.ClockWorksClientPortal.Entity.Common.Exceptions;
 using MitaLix.ClockWorksClientPortal.Entity.UserAccount;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using Xunit;
 
 namespace MitaLix.ClockWorksClientPortal.Client.Service.Tests
@@ -26,6 +28,15 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Tests
             var exception = await Assert.ThrowsAsync<HttpRequestExtendedException>(() => Http.PutJsonExtAsync<ChangePasswordResultModel>("x", new { }));
             Assert.Equal(HttpStatusCode.Conflict, exception.StatusCode);
             Assert.Null(await Http.PostJsonExtAsync<ChangePasswordResultModel>("x", Settings, ignoreExceptions: true));
+        }
+
+        [Fact]
+        public async Task ResultIsReadWithTheCallersSettings()
+        {
+            Handler.Answer("x", "{\"is_success\":true}");
+            var snakeCase = new JsonSerializerSettings { ContractResolver = new DefaultContractResolver { NamingStrategy = new SnakeCaseNamingStrategy() } };
+
+            Assert.True((await Http.PostJsonExtAsync<ChangePasswordResultModel>("x", new { }, snakeCase)).IsSuccess);
         }
     }
 }

@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using MitaLix.ClockWorksClientPortal.Client.Service.Admin.Notifications;
 using MitaLix.ClockWorksClientPortal.Client.Service.Staff.CustomerLicensing;
 using MitaLix.ClockWorksClientPortal.Client.Service.Staff.UserAccount;
 using MitaLix.ClockWorksClientPortal.Entity.Admin.Notifications;
+using MitaLix.ClockWorksClientPortal.Entity.Common.Exceptions;
 using MitaLix.ClockWorksClientPortal.Entity.Staff.CustomerLicensing;
 using MitaLix.ClockWorksClientPortal.Entity.Staff.UserAccount;
 using Xunit;
@@ -22,9 +24,12 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Tests
             Assert.Equal("Code {0}", (await service.GetNotificationTemplatesAsync(eStudentNotificationsModel.MfaCode)).EmailTemplate);
             Assert.Equal(("GET", "/admin/notifications/NotificationTemplate/template?id=2", null), Last);
 
+            Handler.Answer("admin/notifications/notificationtemplate/updatenotificationtemplate", "");
             await service.UpdateNotificationTemplateAsync(eStudentNotificationsModel.ForgotPassword, new NotificationTemplatesModel { EmailTemplate = "E", SmsTemplate = "S" });
 
             Assert.Equal(("POST", "/admin/notifications/notificationtemplate/updatenotificationtemplate", "{\"Notification\":1,\"Template\":{\"EmailTemplate\":\"E\",\"SmsTemplate\":\"S\"}}"), Last);
+            Handler.Answer("admin/notifications/notificationtemplate/updatenotificationtemplate", "", HttpStatusCode.InternalServerError);
+            await Assert.ThrowsAsync<HttpRequestExtendedException>(() => service.UpdateNotificationTemplateAsync(eStudentNotificationsModel.ForgotPassword, new NotificationTemplatesModel()));
         }
 
         [Fact]
@@ -53,9 +58,12 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Tests
             Assert.Equal("ann@example.com", (await service.GetCustomerUserAccountInfosAsync()).Single().Email);
             Assert.Equal(requestId, (await service.GetPendingUserAccountRegistrationRequestsAsync()).Single().UserAccountRequestId);
 
+            Handler.Answer("staff/useraccount/customeraccount/remove", "");
             await service.RemovePendingAccountRegistrationAsync(requestId);
 
             Assert.Equal(("PUT", "/staff/useraccount/customeraccount/remove", $"{{\"UserAccountRequestId\":\"{requestId}\"}}"), Last);
+            Handler.Answer("staff/useraccount/customeraccount/remove", "", HttpStatusCode.InternalServerError);
+            await Assert.ThrowsAsync<HttpRequestExtendedException>(() => service.RemovePendingAccountRegistrationAsync(requestId));
         }
     }
 }

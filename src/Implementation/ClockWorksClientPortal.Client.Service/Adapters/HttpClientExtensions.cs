@@ -27,7 +27,8 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Adapters
             var resultContent = JsonConvert.SerializeObject(content, jsonSerializerSettings);
             var httpContent = new StringContent(resultContent, Encoding.UTF8, "application/json");
             httpContent.Headers.ContentType.CharSet = "";
-            await httpClient.PostAsync(requestUri, httpContent);
+            var httpResponseMessage = await httpClient.PostAsync(requestUri, httpContent);
+            await httpResponseMessage.HandleResponseAsync<string>(jsonSerializerSettings);
         }
 
         public static async Task<TModelResult> PostJsonExtAsync<TModelResult>(this HttpClient httpClient, string requestUri, object content, JsonSerializerSettings jsonSerializerSettings = null, bool ignoreExceptions = _ignoreExceptions)
@@ -50,7 +51,8 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Adapters
             var resultContent = JsonConvert.SerializeObject(content, jsonSerializerSettings);
             var httpContent = new StringContent(resultContent, Encoding.UTF8, "application/json");
             httpContent.Headers.ContentType.CharSet = "";
-            await httpClient.PutAsync(requestUri, httpContent);
+            var httpResponseMessage = await httpClient.PutAsync(requestUri, httpContent);
+            await httpResponseMessage.HandleResponseAsync<string>(jsonSerializerSettings, ignoreExceptions);
         }
 
         public static async Task<TModelResult> PutJsonExtAsync<TModelResult>(this HttpClient httpClient, string requestUri, object content, JsonSerializerSettings jsonSerializerSettings = null, bool ignoreExceptions = _ignoreExceptions)
@@ -86,7 +88,7 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Adapters
             {
                 var content = responseMessage.EnsureSuccessStatusCodeOrThrowException().Content; //Will throw an exception if 400+ result.
 
-                return await content.ReadAsync<TModelResult>();
+                return await content.ReadAsync<TModelResult>(jsonSerializerSettings);
             }
 
             #endregion
