@@ -101,7 +101,7 @@ namespace MitaLix.ClockWorksClientPortal.Client.Service.Common.Authentication
            
             Console.WriteLine("CLAIMS22::::");
             foreach (var cl in claims){
-                Console.WriteLine($"{cl.Type.ToString()}={cl.Value?.ToString()}");
+                Console.WriteLine($"{cl.Type}={cl.Value}");
             }
 
             var claimsPrincipal = new ClaimsPrincipal(new ClaimsIdentity(claims, securityToken.Claims.FirstOrDefault(c => c.Type == "auth_type")?.Value ?? "Bearer", "unique_name", "role"));
